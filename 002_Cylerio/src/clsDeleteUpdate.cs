@@ -1,0 +1,34 @@
+using Cylerio;
+using System.Windows.Forms;
+using System;
+using System.Data.SqlClient;
+using System.Threading;
+namespace Cylerio
+{
+	class clsDeleteUpdate
+	{
+		public Thread m_thread;
+		public clsDeleteUpdate(frmDelete frp2)
+		{
+			frp = frp2;
+			// The caller must start m_thread. The static form is shared by all instances; an
+			// exception ends the loop.
+			m_thread = new Thread(new ThreadStart(updateScreen));
+		}
+		public static frmDelete frp;
+		private static void updateScreen()
+		{
+			try
+			{
+				while (true)
+				{
+					frp.Update();
+					Thread.Sleep(500);
+				}
+			}
+			catch (Exception msg)
+			{
+			}
+		}
+	}
+}
