@@ -11,14 +11,14 @@ namespace Backup.core
 	{
 		#region declarations
 		/// <summary>
-		/// Every path is built from the assembly CodeBase with the "file:\\" prefix stripped, so it
+		/// Every path is built from the assembly's Location, so it
 		/// points next to the executable rather than the working directory.
 		/// </summary>
-		private static string strDatabase=Path.GetDirectoryName (Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","")+"\\data\\Backup.mdb";
-		private static string strSSHPath=Path.GetDirectoryName (Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","")+"\\rsync";
+		private static string strDatabase=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location)+"\\data\\Backup.mdb";
+		private static string strSSHPath=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location)+"\\rsync";
 		private static string strRegisterUrl="http://www.vendor.example/register.php";
-		private static string strLogFile=Path.GetDirectoryName (Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","")+"\\cylerio_log.txt";
-		private static string strApplicationPath=Path.GetDirectoryName (Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","");
+		private static string strLogFile=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location)+"\\cylerio_log.txt";
+		private static string strApplicationPath=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location);
 		/// <summary>
 		/// Version and patch are doubles; any display of them follows double formatting, so 1.10
 		/// may print as 1.1.

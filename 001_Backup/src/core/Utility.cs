@@ -29,7 +29,7 @@ namespace Backup.core
 		/// </summary>
 		public static bool checkForFiles()
 		{
-			string strPath = Path.GetDirectoryName (System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","");
+			string strPath = Path.GetDirectoryName (System.Reflection.Assembly.GetExecutingAssembly().Location);
 
 			if (!File.Exists(strPath+"\\rsync\\rsetup.bat"))
 				return false;
@@ -75,7 +75,7 @@ namespace Backup.core
 			if (flavor == "Sql")
 				return "SERVER=FIVE; database=Backup; uid=test; pwd=test";
 			else
-				return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.GetDirectoryName (System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\","") +"\\data\\Backup.mdb;";
+				return "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Path.GetDirectoryName (System.Reflection.Assembly.GetExecutingAssembly().Location) +"\\data\\Backup.mdb;";
 		}
 
 		/// <summary>
