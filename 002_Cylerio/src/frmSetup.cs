@@ -24,15 +24,15 @@ namespace Cylerio
 		private System.Windows.Forms.Panel groupBox1;
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Label label2;
-		private System.Windows.Forms.TextBox txtUserName;
-		private System.Windows.Forms.TextBox txtPassword;
+		protected System.Windows.Forms.TextBox txtUserName;
+		protected System.Windows.Forms.TextBox txtPassword;
 		private System.Windows.Forms.Button btSubmit;
 		private System.Windows.Forms.Label lblMessage;
-		private System.Windows.Forms.Button btCancel;
+		protected System.Windows.Forms.Button btCancel;
 		private System.Windows.Forms.LinkLabel linkLabel1;
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.LinkLabel linkLabel2;
-		private System.Windows.Forms.Button button1;
+		protected System.Windows.Forms.Button button1;
 		private System.Windows.Forms.Panel pnProgress;
 		private System.Windows.Forms.ProgressBar prgBar;
 		private System.Windows.Forms.Label lblProgress;
@@ -293,7 +293,7 @@ namespace Cylerio
 		/// after which the upload.php is called with the public and private key
 		/// Web service needs to send the machine name.
 		/// 
-		private void btSubmit_Click(object sender, System.EventArgs e)
+		protected virtual void btSubmit_Click(object sender, System.EventArgs e)
 		{			
 			OleDbConnection objConn=null;
 
@@ -303,7 +303,6 @@ namespace Cylerio
 				bool bProceed=false;
 				String sshLocalFile = Settings.SSHPath+@"\"+Settings.SSHFile;
 				String sshPath = Settings.SSHPath+@"\";
-				String inputURL=Settings.WebUrl+"upload.php?user="+HttpUtility.UrlEncode(txtUserName.Text)+"&p="+HttpUtility.UrlEncode(txtPassword.Text)+"&mn="+ HttpUtility.UrlEncode(Environment.MachineName);
 				String validateURL=Settings.WebUrl+"queryuser.php";
 				
 				String retData="";
@@ -347,109 +346,75 @@ namespace Cylerio
 				
 				if(retData[0]=='V')
 				{
-					if(File.Exists(sshLocalFile))
-						File.Delete(sshLocalFile);
-					
-					if(File.Exists(sshLocalFile+".pub"))
-						File.Delete(sshLocalFile+".pub");
-
 					Process genprocess = new Process();
 					genprocess.EnableRaisingEvents=false;
 					genprocess.StartInfo.CreateNoWindow = true;
 					genprocess.StartInfo.UseShellExecute = true;
 					genprocess.StartInfo.WindowStyle=ProcessWindowStyle.Hidden;
 
-					genprocess.StartInfo.FileName=sshPath+"ssh-keygen"; 
-					genprocess.StartInfo.Arguments="-P \"\" -N \"\" -f \""+sshLocalFile+"\"";
-					
-					lblMessage.Text="Your identification token is being generated now .....";
-					lblMessage.Update();
-
-					genprocess.Start();
-					genprocess.WaitForExit();
-
-					lblMessage.Text="Your identification token has been generated!";					
-					lblMessage.Update();
-
-					/*
-					 * Upload the private key in the upload.php script.
-					 */
-					postRet = wclient.UploadFile(inputURL+"&pr=p","POST",sshLocalFile);					
-					if(Encoding.ASCII.GetString(postRet).Equals("O"))
+					if(createKeyPair(wclient,genprocess))
 					{
-						postRet=wclient.UploadFile(inputURL+"&pr=pb","POST",sshLocalFile+".pub");
 						strLinLogin="";
-
-						retData = Encoding.ASCII.GetString(postRet);
-						if(retData[0]=='O')
+						lblMessage.Text="It will take another 1 minute for the configuration process.Please have patience.";
+						lblMessage.Update();
+						bool bContinue=true;
+						while(bContinue)
 						{
-							lblMessage.Text="It will take another 1 minute for the configuration process.Please have patience.";
-							lblMessage.Update();
-							bool bContinue=true;
-							while(bContinue)
+							this.Update();
+							Thread tThread=new Thread(new ThreadStart(SetupUpdate));
+							this.prgBar.Value=0;
+							this.pnProgress.Visible=true;
+							tThread.Start();
+							tThread.Join();
+							
+							postRet=wclient.UploadValues(validateURL,"POST",nvcParams);
+							retData="";
+							retData = Encoding.ASCII.GetString(postRet);
+
+							if(retData[0]=='O')
 							{
-								this.Update();
-								Thread tThread=new Thread(new ThreadStart(SetupUpdate));
-								this.prgBar.Value=0;
-								this.pnProgress.Visible=true;
-								tThread.Start();
-								tThread.Join();
+								bContinue=false;
+								strLinLogin = retData.Substring(2,retData.Length-2);
+								Misce.createSetupFiles(strLinLogin,Settings.WebServer);
+													
+								genprocess.StartInfo.FileName=sshPath+"ssh-create.bat"; 
+								genprocess.StartInfo.Arguments="\"mkdir ~/tst\"";
+								genprocess.Start();
+								genprocess.WaitForExit();
+
+								strUpdate="Update tbl_user_details set vuser_name=?,vpassword=?,vlinux_login=?,ddate_activation=?,vstatus='I' Where nuser_id=1";
+								oParams=new OleDbParameter[4];
+								oParams[0]=new OleDbParameter("@vuname",txtUserName.Text.Trim());
+								oParams[1]=new OleDbParameter("@vpwd",txtPassword.Text.Trim());
+								oParams[2]=new OleDbParameter("@vlinLogin",strLinLogin.Trim());
+								oParams[3]=new OleDbParameter("@dactivate",System.DateTime.Now.ToString());
+								OleDbTransaction Trans=null;
+								Utility.ExecuteSql(ref objConn,ref Trans , strUpdate,ref oParams);
 								
-								postRet=wclient.UploadValues(validateURL,"POST",nvcParams);
-								retData="";
-								retData = Encoding.ASCII.GetString(postRet);
+								frmMain.pubStatus="I";
+								frmMain.pubUserName=txtUserName.Text;
+								frmMain.pubPassword=txtPassword.Text;
+								frmMain.pubLinux=strLinLogin;
 
-								if(retData[0]=='O')
+								this.pnProgress.Visible=false;
+								MessageBox.Show("Your web account has been configured successfully. You can start backing up to the web server securely.");
+								bProceed=true;
+							}								
+							else
+							{
+								this.pnProgress.Visible=false;
+								DialogResult result=MessageBox.Show("It seems like the server is busy.Please wait for another 1 minute.Click OK to continue.","Cylerio",MessageBoxButtons.OKCancel,MessageBoxIcon.Warning);
+								if (result ==  DialogResult.Cancel)
 								{
-									bContinue=false;
-									strLinLogin = retData.Substring(2,retData.Length-2);
-									Misce.createSetupFiles(strLinLogin,Settings.WebServer);
-														
-									genprocess.StartInfo.FileName=sshPath+"ssh-create.bat"; 
-									genprocess.StartInfo.Arguments="\"mkdir ~/tst\"";
-									genprocess.Start();
-									genprocess.WaitForExit();
-
-									strUpdate="Update tbl_user_details set vuser_name=?,vpassword=?,vlinux_login=?,ddate_activation=?,vstatus='I' Where nuser_id=1";
-									oParams=new OleDbParameter[4];
-									oParams[0]=new OleDbParameter("@vuname",txtUserName.Text.Trim());
-									oParams[1]=new OleDbParameter("@vpwd",txtPassword.Text.Trim());
-									oParams[2]=new OleDbParameter("@vlinLogin",strLinLogin.Trim());
-									oParams[3]=new OleDbParameter("@dactivate",System.DateTime.Now.ToString());
-									OleDbTransaction Trans=null;
-									Utility.ExecuteSql(ref objConn,ref Trans , strUpdate,ref oParams);
-									
-									frmMain.pubStatus="I";
-									frmMain.pubUserName=txtUserName.Text;
-									frmMain.pubPassword=txtPassword.Text;
-									frmMain.pubLinux=strLinLogin;
-
-									this.pnProgress.Visible=false;
-									MessageBox.Show("Your web account has been configured successfully. You can start backing up to the web server securely.");
-									bProceed=true;
-								}								
-								else
-								{
-									this.pnProgress.Visible=false;
-									DialogResult result=MessageBox.Show("It seems like the server is busy.Please wait for another 1 minute.Click OK to continue.","Cylerio",MessageBoxButtons.OKCancel,MessageBoxIcon.Warning);
-									if (result ==  DialogResult.Cancel)
-									{
-										bContinue=false;bProceed=false;
-									}
-									this.Update();
+									bContinue=false;bProceed=false;
 								}
-							}
-							if(bProceed)
-							{	
-								this.Cursor=Cursors.Default;
-								this.Dispose();
+								this.Update();
 							}
 						}
-						else
-						{
-							MessageBox.Show("Some Unspecified Error Occurred During The Process.Try again.");
-							lblMessage.Text="Some Unspecified Error Occurred During The Process.Try again.";
-							lblMessage.Visible=true;linkLabel1.Visible=false;
+						if(bProceed)
+						{	
+							this.Cursor=Cursors.Default;
+							this.Dispose();
 						}
 					}
 					else
@@ -522,9 +487,46 @@ namespace Cylerio
 		}
 
 		/// <summary>
+		/// Makes a new key pair with the rsync folder's ssh-keygen and uploads both halves with
+		/// upload.php; true when the server stored both.
+		/// </summary>
+		protected bool createKeyPair(WebClient wclient, Process genprocess)
+		{
+			String sshLocalFile = Settings.SSHPath+@"\"+Settings.SSHFile;
+			String sshPath = Settings.SSHPath+@"\";
+			String inputURL=Settings.WebUrl+"upload.php?user="+HttpUtility.UrlEncode(txtUserName.Text)+"&p="+HttpUtility.UrlEncode(txtPassword.Text)+"&mn="+ HttpUtility.UrlEncode(Environment.MachineName);
+			if(File.Exists(sshLocalFile))
+				File.Delete(sshLocalFile);
+					
+			if(File.Exists(sshLocalFile+".pub"))
+				File.Delete(sshLocalFile+".pub");
+
+			genprocess.StartInfo.FileName=sshPath+"ssh-keygen"; 
+			genprocess.StartInfo.Arguments="-P \"\" -N \"\" -f \""+sshLocalFile+"\"";
+					
+			lblMessage.Text="Your identification token is being generated now .....";
+			lblMessage.Update();
+
+			genprocess.Start();
+			genprocess.WaitForExit();
+
+			lblMessage.Text="Your identification token has been generated!";					
+			lblMessage.Update();
+
+			/*
+			 * Upload the private key in the upload.php script.
+			 */
+			byte[] postRet = wclient.UploadFile(inputURL+"&pr=p","POST",sshLocalFile);					
+			if(!Encoding.ASCII.GetString(postRet).Equals("O"))
+				return false;
+			postRet=wclient.UploadFile(inputURL+"&pr=pb","POST",sshLocalFile+".pub");
+			return Encoding.ASCII.GetString(postRet)[0]=='O';
+		}
+
+		/// <summary>
 		/// Cancel Click Event
 		/// </summary>
-		private void btCancel_Click(object sender, System.EventArgs e)
+		protected virtual void btCancel_Click(object sender, System.EventArgs e)
 		{
 			this.Dispose();
 			if(fM!=null)
@@ -533,7 +535,7 @@ namespace Cylerio
 		}
 		#endregion
 
-		private void displayCustomMessage(String ch)
+		protected void displayCustomMessage(String ch)
 		{
 			switch(ch)
 			{
