@@ -872,6 +872,14 @@ namespace Backup
 		}
 
 		/// <summary>
+		/// Index of the last folder separator in a path the user chose: '\' or the platform's own.
+		/// </summary>
+		private static int lastSeparator(string s)
+		{
+			return s.LastIndexOfAny(new char[] {'\\',Path.DirectorySeparatorChar});
+		}
+
+		/// <summary>
 		/// This method is used for making source path to a folder 
 		///Eg C as C:\   
 		/// </summary>
@@ -952,10 +960,10 @@ namespace Backup
 						//overwrite on
 						do
 						{
-							dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,3));
+							dirTest=new DirectoryInfo(Path.GetPathRoot(oR.GetString(3)));
 							if(!dirTest.Exists)
 							{
-								System.Console.WriteLine("Specified drive " + oR.GetString(3).Substring(0,3) + "doesn't exist");
+								System.Console.WriteLine("Specified drive " + Path.GetPathRoot(oR.GetString(3)) + "doesn't exist");
 								dirTest=null;
 								continue;
 							}
@@ -981,7 +989,7 @@ namespace Backup
 									dirTest.Delete(true);
 								dirTest=null;
 								strDestRoot=oR.GetString(3);
-								count=strDestRoot.LastIndexOf(@"\");
+								count=lastSeparator(strDestRoot);
 								dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,count));
 								if(!dirTest.Exists)
 									dirTest.Create();
@@ -1004,10 +1012,10 @@ namespace Backup
 								strDestRoot="";
 								flagNew=true;
 								i=0;
-								dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,3));
+								dirTest=new DirectoryInfo(Path.GetPathRoot(oR.GetString(3)));
 								if(!dirTest.Exists)
 								{
-									System.Console.WriteLine("Specified drive " + oR.GetString(3).Substring(0,3) + "doesn't exist\n");
+									System.Console.WriteLine("Specified drive " + Path.GetPathRoot(oR.GetString(3)) + "doesn't exist\n");
 									dirTest=null;
 									continue;
 								}
@@ -1063,7 +1071,7 @@ namespace Backup
 								else
 								{
 									strDestRoot=oR.GetString(3);
-									count=strDestRoot.LastIndexOf(@"\");
+									count=lastSeparator(strDestRoot);
 									fileTest=new FileInfo(strDestRoot);
 									//Check whether the destination already exists.
 									if(!fileTest.Exists)
@@ -1187,7 +1195,7 @@ namespace Backup
 										continue;
 									}
 									dirTest=null;
-									int count1=strDestination.LastIndexOf(@"\");
+									int count1=lastSeparator(strDestination);
 									dirTest=new DirectoryInfo(strDestination.Substring(0,count1));
 									if(!dirTest.Exists)
 										dirTest.Create();
@@ -1216,10 +1224,10 @@ namespace Backup
 								dirTest=null;
 								fileTest=null;
 								strDestination=sourceToFolder(oR.GetString(3));
-								if(strDestination.LastIndexOf(@"\") ==-1)
+								if(lastSeparator(strDestination) ==-1)
 									strDestination=strCustom + @"\" + strDestination;
 								else
-									strDestination=strCustom + @"\" + strDestination.Substring(strDestination.LastIndexOf(@"\")+1,strDestination.Length-(strDestination.LastIndexOf(@"\")+1));
+									strDestination=strCustom + @"\" + strDestination.Substring(lastSeparator(strDestination)+1,strDestination.Length-(lastSeparator(strDestination)+1));
 								if(oR.GetString(4).Equals("D"))
 								{
 									//first create the folder structure
@@ -1319,10 +1327,10 @@ namespace Backup
 						//overwrite on
 						do
 						{
-							dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,3));
+							dirTest=new DirectoryInfo(Path.GetPathRoot(oR.GetString(3)));
 							if(!dirTest.Exists)
 							{
-								System.Console.WriteLine("Specified drive " + oR.GetString(3).Substring(0,3) + "doesn't exist for destination.\n");
+								System.Console.WriteLine("Specified drive " + Path.GetPathRoot(oR.GetString(3)) + "doesn't exist for destination.\n");
 								dirTest=null;
 								continue;
 							}
@@ -1345,7 +1353,7 @@ namespace Backup
 								//perform the copy operation
 								fileTest=new FileInfo(oR.GetString(9));
 								strDestRoot=oR.GetString(3);
-								count=strDestRoot.LastIndexOf(@"\");
+								count=lastSeparator(strDestRoot);
 								dirTest=new DirectoryInfo(strDestRoot.Substring(0,count));
 								if(!dirTest.Exists)
 									dirTest.Create();
@@ -1379,10 +1387,10 @@ namespace Backup
 								strDestRoot="";
 								flagNew=true;
 								i=0;
-								dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,3));
+								dirTest=new DirectoryInfo(Path.GetPathRoot(oR.GetString(3)));
 								if(!dirTest.Exists)
 								{
-									System.Console.WriteLine("Specified drive " + oR.GetString(3).Substring(0,3) + "doesn't exist for destination.\n");
+									System.Console.WriteLine("Specified drive " + Path.GetPathRoot(oR.GetString(3)) + "doesn't exist for destination.\n");
 									dirTest=null;
 									continue;
 								}
@@ -1462,7 +1470,7 @@ namespace Backup
 									}
 									fileTest=null;
 									strDestRoot=oR.GetString(3);
-									count=strDestRoot.LastIndexOf(@"\");
+									count=lastSeparator(strDestRoot);
 									fileTest=new FileInfo(strDestRoot);
 									//Check whether the destination already exists.
 									if(!fileTest.Exists)
@@ -1574,10 +1582,10 @@ namespace Backup
 								fileTest=null;
 								strDestination=strCustom + @"\" + sourceToFolder(oR.GetString(3));
 								//Check whether the source destination exists
-								dirTest=new DirectoryInfo(oR.GetString(3).Substring(0,3));
+								dirTest=new DirectoryInfo(Path.GetPathRoot(oR.GetString(3)));
 								if(!dirTest.Exists)
 								{
-									System.Console.WriteLine("Specified drive " + oR.GetString(3).Substring(0,3) + "doesn't exist for destination.\n");
+									System.Console.WriteLine("Specified drive " + Path.GetPathRoot(oR.GetString(3)) + "doesn't exist for destination.\n");
 									dirTest=null;
 									continue;
 								}
@@ -1617,7 +1625,7 @@ namespace Backup
 									fileTest=new FileInfo(oR.GetString(9));
 									if(fileTest.Exists)
 									{
-										int ct=strDestination.LastIndexOf(@"\");
+										int ct=lastSeparator(strDestination);
 										//first create the folder structure of the parent directory
 										dirTest=new DirectoryInfo(strDestination.Substring(0,ct));
 										
@@ -1655,10 +1663,10 @@ namespace Backup
 								dirTest=null;
 								fileTest=null;
 								strDestination=sourceToFolder(oR.GetString(3));
-								if(strDestination.LastIndexOf(@"\") ==-1)
+								if(lastSeparator(strDestination) ==-1)
 									strDestination=strCustom + @"\" + strDestination;
 								else
-									strDestination=strCustom + @"\" + strDestination.Substring(strDestination.LastIndexOf(@"\")+1,strDestination.Length-(strDestination.LastIndexOf(@"\")+1));
+									strDestination=strCustom + @"\" + strDestination.Substring(lastSeparator(strDestination)+1,strDestination.Length-(lastSeparator(strDestination)+1));
 								if(oR.GetString(4).Equals("D"))
 								{
 									fileTest=new FileInfo(strDestination);
