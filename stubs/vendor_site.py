@@ -12,9 +12,9 @@ stored, web job log) while it runs. Every account is unpaid; only a test, by its
 --latest gives the newest version and patch that versionUpdates.php knows.
 """
 import argparse
-import cgi
 import os
 import urllib.parse
+from email.parser import BytesParser
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 
 ACCOUNTS = {}   # user -> (password, linux login)
@@ -75,12 +75,14 @@ class Handler(BaseHTTPRequestHandler):
     def do_POST(self):
         url = urllib.parse.urlsplit(self.path)
         query = dict(urllib.parse.parse_qsl(url.query))
-        form = {}
-        env = {'REQUEST_METHOD': 'POST', 'CONTENT_TYPE': self.headers.get('Content-Type', ''),
-               'CONTENT_LENGTH': self.headers.get('Content-Length', '0')}
-        fields = cgi.FieldStorage(fp=self.rfile, headers=self.headers, environ=env, keep_blank_values=True)
-        for key in fields.keys() if fields.list is not None else []:
-            form[key] = fields[key].value if not fields[key].filename else fields[key].file.read()
+        body = self.rfile.read(int(self.headers.get('Content-Length', '0')))
+        ctype = self.headers.get('Content-Type', '')
+        if ctype.startswith('multipart/form-data'):
+            message = BytesParser().parsebytes(b'Content-Type: ' + ctype.encode() + b'\r\n\r\n' + body)
+            form = {part.get_param('name', header='content-disposition'): part.get_payload(decode=True)
+                    for part in message.get_payload()}
+        else:
+            form = dict(urllib.parse.parse_qsl(body.decode('ascii', 'replace'), keep_blank_values=True))
         text = answer(url.path.lstrip('/'), form, query)
         body = (text if text is not None else 'Not Found').encode('ascii')
         self.send_response(200 if text is not None else 404)

@@ -31,7 +31,7 @@ public class WindowProgramTests
 
 		ListView jobs = ProgramFolder.Get<ListView>(new frmMain(), "lvwJobs");
 
-		Assert.Equal(1, jobs.Items.Count);
+		Assert.Single(jobs.Items);
 		Assert.Equal("kept", jobs.Items[0].Text);
 		Assert.Equal(new DateTime(2026, 12, 1).ToShortDateString(), jobs.Items[0].SubItems[1].Text);
 	}
