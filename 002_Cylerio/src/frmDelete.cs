@@ -256,7 +256,7 @@ namespace Cylerio
 				deleteJob();
 				this.Cursor=Cursors.Default;
 				if(this.rdDelComplete.Checked)
-					this.Dispose();
+					this.Close();
 			}
 		}
 		#endregion

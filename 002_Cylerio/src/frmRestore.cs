@@ -352,7 +352,7 @@ namespace Cylerio
 		/// <param name="e"></param>
 		private void btCancel_Click(object sender, System.EventArgs e)
 		{
-			this.Dispose();	
+			this.Close();	
 		}
 
 
