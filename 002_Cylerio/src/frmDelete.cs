@@ -233,7 +233,7 @@ namespace Cylerio
 		/// </summary>
 		private void btCancel_Click(object sender, System.EventArgs e) 
 		{
-			this.Dispose();
+			this.Close();
 			if(ParentView!=null)
 			{
 				this.ParentView.Show();
@@ -556,10 +556,10 @@ namespace Cylerio
 					if(conn.State== ConnectionState.Open)
 						conn.Close();
 					this.Cursor=Cursors.Default;
-					this.Dispose();
+					this.Close();
 					if(this.ParentView!=null)
 					{
-						this.ParentView.Dispose();
+						this.ParentView.Close();
 						this.ParentView=null;
 					}
 					if(this.ParentMain!=null)

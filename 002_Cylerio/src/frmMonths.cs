@@ -238,7 +238,7 @@ namespace Cylerio
 					frmCreateJob.monthsSelected[ac.IndexOf(c)]=1;			
 				else
 					frmCreateJob.monthsSelected[ac.IndexOf(c)]=0;			
-			this.Dispose();
+			this.Close();
 		}
 
 	}

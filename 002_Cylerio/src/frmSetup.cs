@@ -414,7 +414,7 @@ namespace Cylerio
 						if(bProceed)
 						{	
 							this.Cursor=Cursors.Default;
-							this.Dispose();
+							this.Close();
 						}
 					}
 					else
@@ -463,7 +463,7 @@ namespace Cylerio
 
 						this.Cursor=Cursors.Default;
 
-						this.Dispose();
+						this.Close();
 					}
 					else
 						displayCustomMessage(retData);
@@ -639,7 +639,7 @@ namespace Cylerio
 
 		private void button1_Click(object sender, System.EventArgs e)
 		{
-			this.Dispose();	
+			this.Close();	
 		}
 
 	}

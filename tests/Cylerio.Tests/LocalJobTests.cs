@@ -107,14 +107,17 @@ public class LocalJobTests
 		BackedUp("djob", 1);
 		new TaskScheduler.Scheduler().Tasks.NewTask("Cylerio_djob").Save();
 		frmMain main = new frmMain();
-		frmDelete delete = new frmDelete("djob");
-		delete.ParentMain = main;
-		ProgramFolder.Click(delete, "btDelete_Click");
+		main.Show();
+		ProgramFolder.Get<ListView>(main, "lvwJobs").Items[0].Selected = true;
+		ProgramFolder.WhenShown("frmDelete", "btDelete_Click");
+		ProgramFolder.Click(main, "btDelete_Click");
 
 		Assert.Equal("Deletion process completed!", ProgramFolder.Messages[1]);
 		Assert.False(Directory.Exists(Path.Combine(dest, "djob_multiple")));
 		Assert.Equal("0|0|0|0", ProgramFolder.Sql("select (select count(*) from tbl_jobs),(select count(*) from tbl_jobdetails),(select count(*) from tbl_jobprocess),(select count(*) from tbl_schedule)"));
 		Assert.False(File.Exists(ProgramFolder.File("tasks", "Cylerio_djob.txt")));
 		Assert.Empty(ProgramFolder.Get<ListView>(main, "lvwJobs").Items);
+		Assert.True(main.Visible && main.Enabled);
+		main.Close();
 	}
 }

@@ -101,6 +101,26 @@ static class ProgramFolder
 		form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
 	}
 
+	/// <summary>
+	/// Clicks a button of a modal form of this type through its handler once the form shows.
+	/// </summary>
+	public static void WhenShown(string form, string handler)
+	{
+		Timer timer = new Timer();
+		timer.Interval = 200;
+		timer.Tick += delegate
+		{
+			foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+				if (f.GetType().Name == form && f.Visible)
+				{
+					timer.Dispose();
+					Click(f, handler);
+					return;
+				}
+		};
+		timer.Start();
+	}
+
 	public static string TempFolder()
 	{
 		string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cylerio-test-" + Guid.NewGuid().ToString("N"));
