@@ -46,6 +46,8 @@ def answer(page, form, query):
     if page == 'stub/markpaid':
         PAID.add(user)
         return 'O'
+    if page not in ('isuserpaid.php', 'queryuser.php', 'upload.php', 'weblog.php'):
+        return None
     if not known(user, password):
         return 'NU' if page == 'weblog.php' else 'N'
     if user not in PAID:
@@ -68,7 +70,6 @@ def answer(page, form, query):
         job = WEBJOBS[int(form.get('wid', '0')) - 1]
         job[2:] = [form.get('size', '').strip(), form.get('path', ''), form.get('key_date', ''), form.get('ctype', '')]
         return 'O'
-    return None
 
 
 class Handler(BaseHTTPRequestHandler):
