@@ -82,6 +82,25 @@ public class WebTests : IClassFixture<VendorSite>
 	}
 
 	[Fact]
+	public void ReconfigureAnswersWrongPasswordAndNoPlanAndKeepsTheUser()
+	{
+		ProgramFolder.Fresh();
+		ProgramFolder.Sql("insert into tbl_user_details(nuser_id,vuser_name,vpassword,vstatus) values(1,'old','old123','')");
+		frmReinit reinit = new frmReinit();
+		reinit.Show();
+		ProgramFolder.Get<TextBox>(reinit, "txtUserName").Text = "demo";
+		ProgramFolder.Get<TextBox>(reinit, "txtPassword").Text = "wrong";
+		ProgramFolder.Click(reinit, "btSubmit_Click");
+		ProgramFolder.Get<TextBox>(reinit, "txtPassword").Text = "demo123";
+		ProgramFolder.Click(reinit, "btSubmit_Click");
+
+		Assert.Equal("Incorrect user name / password.", ProgramFolder.Messages[0]);
+		Assert.StartsWith("You do not have any active plans at Cylerio.", ProgramFolder.Messages[1]);
+		Assert.Equal("old|old123|", ProgramFolder.Sql("select vuser_name,vpassword,vstatus from tbl_user_details"));
+		reinit.Dispose();
+	}
+
+	[Fact]
 	public void WebBackupStopsWithoutScriptsAndRecordsTheUnpaidAccount()
 	{
 		ProgramFolder.Fresh();
