@@ -49,8 +49,12 @@ namespace Backup
 						restoreLocal(args[0],strDate,strOverwrite,strLocation,strMDS,strCustom);
 					}
 				}
-				catch(Exception)
+				catch(Exception e)
 				{
+					// Cylerio shows what is printed here as the restoration's errors.
+					System.Console.WriteLine("Cannot complete restoration: " + e.Message);
+					logFile(args[0],"F","U","FAILURE","F","F",DateTime.Now.ToString(),"R");
+					Environment.ExitCode=1;
 				}
 			}
 			else
@@ -76,7 +80,10 @@ namespace Backup
 					}
 				}
 				catch(Exception)
-				{}
+				{
+					logFile(args[0],"F","U","FAILURE","F","F",DateTime.Now.ToString(),"B");
+					Environment.ExitCode=1;
+				}
 			}
 
 		}
@@ -180,10 +187,10 @@ namespace Backup
 									if(fileSource.Exists)
 									{
 										strCopy=strDestination + "\\" + oR.GetInt32(0) + "_";
-										arrKeyVal.Add(oR.GetInt32(0),strDestination + "\\" + oR.GetInt32(0) + "_");
 										FileInfo destFileExists=new FileInfo(strCopy);
 										if(!destFileExists.Exists || fileSource.LastWriteTime>destFileExists.LastWriteTime)
 											fileSource.CopyTo(strDestination + "\\" + oR.GetInt32(0) + "_",true);
+										arrKeyVal.Add(oR.GetInt32(0),strDestination + "\\" + oR.GetInt32(0) + "_");
 										destFileExists=null;
 									}
 									else
@@ -230,6 +237,7 @@ namespace Backup
 					else
 					{
 						logFile(strJob,"F","U","FAILURE","F","F",DateTime.Now.ToString(),"B");
+						Environment.ExitCode=1;
 					}
 					OleDbParameter[] arrTemp=null;
 					OleDbTransaction oTran=null;
@@ -466,7 +474,7 @@ namespace Backup
 				}
 
 				buffer2=System.Text.Encoding.ASCII.GetString(buffer1);
-				if (buffer2!="" && buffer2[0]!='O')
+				if (buffer2=="" || buffer2[0]!='O')
 				{
 					oR.Close();
 					if (buffer2.Equals("NP"))
@@ -514,6 +522,7 @@ namespace Backup
 				{
 					oR.Close();
 					reportError(ref conn,jobName,"NW","Not a web based job.");
+					conn.Close();
 					return;
 				}
 
@@ -572,10 +581,12 @@ namespace Backup
 							if(dirLocalTest.Exists)
 							{
                                 p.StartInfo.Arguments ="/\"cygdrive\"/" + getSourceTransNew(oR.GetString(3)) + "/ " + strServer + "/_" + oR.GetInt32(0) + "/ 2>>log/" + logFileName;
-								//Add to hashtable the following key and value for source
-								arrKeyVal.Add(oR.GetInt32(0),strServer + "/_" + oR.GetInt32(0) + "/");
 								p.Start() ;
 								p.WaitForExit();
+								if(p.ExitCode!=0)
+									throw new IOException("Transfer of " + oR.GetString(3) + " failed.");
+								//Add to hashtable the following key and value for source
+								arrKeyVal.Add(oR.GetInt32(0),strServer + "/_" + oR.GetInt32(0) + "/");
 							}
 							else
 							{
@@ -590,11 +601,13 @@ namespace Backup
 							FileInfo fileCopySource=new FileInfo(oR.GetString(3));
 							if(fileCopySource.Exists)
 							{
-								//Add to hashtable the following key and value for source
-								arrKeyVal.Add(oR.GetInt32(0),strServer + "/" + oR.GetInt32(0) + "_");
 								p.StartInfo.Arguments ="/\"cygdrive\"/" + getSourceTransNew(oR.GetString(3)) + " " + strServer + "/" + oR.GetInt32(0) + "_  2>>log/" + logFileName;
 								p.Start() ;
 								p.WaitForExit();
+								if(p.ExitCode!=0)
+									throw new IOException("Transfer of " + oR.GetString(3) + " failed.");
+								//Add to hashtable the following key and value for source
+								arrKeyVal.Add(oR.GetInt32(0),strServer + "/" + oR.GetInt32(0) + "_");
 							}
 							else
 							{
@@ -623,6 +636,9 @@ namespace Backup
 					p.Start() ;
 					p.WaitForExit();
 					string bytes=p.StandardOutput.ReadLine();
+					// Without du's size line the job's size is reported as 0.
+					if(bytes==null || bytes.Trim().IndexOf('\t',0)<0)
+						bytes="0\t~/" + str2;
 
 					// collect the size of the job and report to the web database
 					system.Set("wid",strWebId);
@@ -637,11 +653,12 @@ namespace Backup
 					}
 					catch(Exception)
 					{
-						//Do nothing because it will not have any effect on the execution
+						//No answer: reported below as an incomplete web updation
+						buffer1=new byte[0];
 					}
 
 					buffer2 = System.Text.Encoding.ASCII.GetString (buffer1);
-					if(buffer2!="" && buffer2[0]!='O')
+					if(buffer2=="" || buffer2[0]!='O')
 					{
 						reportError(ref conn,jobName,"WI","Web based updation incomplete.");
 					}
@@ -650,6 +667,7 @@ namespace Backup
 				{
 					//log the local data show that the job has failed
 					logFile(jobName,"F","U","FAILURE","F","F",DateTime.Now.ToString(),"B");	
+					Environment.ExitCode=1;
 				}
 				//job process updation for create new
 				//It is also assumed that the job id in jobprocess should exist in jobdetails because a
@@ -947,6 +965,8 @@ namespace Backup
 
 				if(oR.GetString(6).Equals("L"))
 				{
+					oR.Close();
+					conn.Close();
 					return false;
 				}
 
@@ -1156,6 +1176,8 @@ namespace Backup
 					catch(Exception )
 					{
 						System.Console.WriteLine("Cannot create restoration directory.");
+						oR.Close();
+						conn.Close();
 						return false;
 					}
 
@@ -1271,6 +1293,8 @@ namespace Backup
 					}
 				}
 			}
+			oR.Close();
+			conn.Close();
 			return true;
 		}
 
@@ -1314,6 +1338,8 @@ namespace Backup
 
 				if(oR.GetString(6).Equals("W"))
 				{
+					oR.Close();
+					conn.Close();
 					return false;
 				}
 
@@ -1566,6 +1592,8 @@ namespace Backup
 					catch(Exception )
 					{
 						System.Console.WriteLine("Cannot create restoration directory.");
+						oR.Close();
+						conn.Close();
 						return false;
 					}
 
@@ -1720,6 +1748,8 @@ namespace Backup
 				}
 
 			}
+			oR.Close();
+			conn.Close();
 			return true;
 		}
 

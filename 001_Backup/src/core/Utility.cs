@@ -234,7 +234,7 @@ namespace Backup.core
 		{
 			try
 			{
-				System.Net.WebRequest request = System.Net.WebRequest.Create ("http://192.168.0.8/backup/testConnection.php");
+				System.Net.WebRequest request = System.Net.WebRequest.Create (Settings.WebUrl + "testConnection.php");
 				System.Net.WebResponse response = request.GetResponse();
 				response.Close();
 				request=null;
