@@ -22,7 +22,8 @@ namespace Cylerio
 			{
 				while (true)
 				{
-					frp.Update();
+					// The form is redrawn on its own thread.
+					frp.Invoke(new MethodInvoker(frp.Update));
 					Thread.Sleep(500);
 				}
 			}

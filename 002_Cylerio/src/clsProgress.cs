@@ -23,13 +23,17 @@ namespace Cylerio
 			{
 				while (true)
 				{
-					frp.Update();
-					// At Maximum the bar wraps back to Minimum, so it keeps cycling until the loop
-					// ends.
-					if (frp.progressBar1.Value >= frp.progressBar1.Maximum)
-						frp.progressBar1.Value = frp.progressBar1.Minimum;
-					else
-						frp.progressBar1.Value += 1;
+					// The bar is changed on the form's own thread.
+					frp.Invoke(new MethodInvoker(delegate
+					{
+						frp.Update();
+						// At Maximum the bar wraps back to Minimum, so it keeps cycling until the
+						// loop ends.
+						if (frp.progressBar1.Value >= frp.progressBar1.Maximum)
+							frp.progressBar1.Value = frp.progressBar1.Minimum;
+						else
+							frp.progressBar1.Value += 1;
+					}));
 					Thread.Sleep(1000);
 				}
 			}
@@ -38,8 +42,11 @@ namespace Cylerio
 			}
 			finally
 			{
-				frp.progressBar1.Value = 1000;
-				frp.Update();
+				frp.Invoke(new MethodInvoker(delegate
+				{
+					frp.progressBar1.Value = 1000;
+					frp.Update();
+				}));
 			}
 		}
 	}

@@ -329,6 +329,10 @@ namespace Cylerio
 		/// </summary>
 		public static string threadStatus="D";
 		/// <summary>
+		/// The job that the backup thread runs, taken from the list before it starts.
+		/// </summary>
+		private string strBackupJob="";
+		/// <summary>
 		/// Used to store the global user name
 		/// </summary>
 		public static string pubUserName=null;
@@ -661,6 +665,7 @@ namespace Cylerio
 
 		private void backupMain()
 		{
+			OleDbConnection cnn=null;
 			try
 			{
 				string strWebCheck=Settings.WebUrl + "isuserpaid.php";
@@ -673,7 +678,7 @@ namespace Cylerio
 				{
 					string strMsg="";
 					bool bFlag=true;
-					OleDbConnection cnn=Utility.OpenConnection();
+					cnn=Utility.OpenConnection();
 					OleDbParameter[] prParams=new OleDbParameter[1];
 					prParams[0]=new OleDbParameter("@vname",lvwJobs.SelectedItems[0].Text);
 					OleDbDataReader dbReader=Utility.GetReader(ref cnn,"Select vdest_type from tbl_jobdetails where vname=?",prParams);
@@ -737,12 +742,14 @@ namespace Cylerio
 						clsMainUpdate mainThread=new clsMainUpdate(this);
 						mainThread.m_thread.Start();
 						fM.Update();
-						Thread backupThread=new Thread(new ThreadStart(this.backupLocal));
+						strBackupJob=lvwJobs.SelectedItems[0].Text;
+						Thread backupThread=new Thread(new ThreadStart(this.backupWorker));
 						backupThread.Start();
-						backupThread.Join();
+						Utility.waitForThread(backupThread);
 					
 						fM.progressBar1.Value=1000;
 						progObj.m_thread.Abort();
+						Utility.waitForThread(progObj.m_thread);
 						mainThread.m_thread.Abort();
 						if(threadStatus.Equals("S"))
 							MessageBox.Show("This job has been backed up!");
@@ -756,15 +763,33 @@ namespace Cylerio
 			}
 			catch(Exception)
 			{
+				if(cnn!=null)
+					cnn.Close();
 				MessageBox.Show("Error in process. One possible could be non-availability of internet connection.");
 			}
 		}
+
+		/// <summary>
+		/// Runs backupLocal on the backup thread; a failure there counts as a failed backup.
+		/// </summary>
+		private void backupWorker()
+		{
+			try
+			{
+				backupLocal();
+			}
+			catch(Exception)
+			{
+				threadStatus="F";
+			}
+		}
+
 		private void backupLocal()
 		{	
 			string strLog=Settings.SSHPath+"\\";
 			OleDbConnection conn=Utility.OpenConnection();
 			OleDbParameter[] prPram=new OleDbParameter[1];
-			prPram[0]=new OleDbParameter("@vname",lvwJobs.SelectedItems[0].Text);
+			prPram[0]=new OleDbParameter("@vname",strBackupJob);
 			string strSQL=
 				@"Select njob_det_id,njob_id,vname,vsource,vsource_type,
 					vdestination,vdest_type,vactual_copy,voverwrite,vinit_status 
@@ -778,13 +803,14 @@ namespace Cylerio
 				backupLocalObj.StartInfo.UseShellExecute=true;
 				backupLocalObj.StartInfo.WindowStyle=ProcessWindowStyle.Hidden;
 				backupLocalObj.StartInfo.FileName=Application.StartupPath+"\\Backup.exe";
+				// The job name is quoted, since it may hold spaces.
 				if(dbReader.GetString(6).Equals("W"))
-					backupLocalObj.StartInfo.Arguments=lvwJobs.SelectedItems[0].Text.Trim() + " W B";
+					backupLocalObj.StartInfo.Arguments="\""+strBackupJob.Trim()+"\" W B";
 				else
-					backupLocalObj.StartInfo.Arguments=lvwJobs.SelectedItems[0].Text.Trim() + " L B";
+					backupLocalObj.StartInfo.Arguments="\""+strBackupJob.Trim()+"\" L B";
 				backupLocalObj.Start();
 				backupLocalObj.WaitForExit();
-				threadStatus="S";
+				threadStatus=backupLocalObj.ExitCode==0 ? "S" : "F";
 			}
 			else
 				threadStatus="F";
@@ -900,6 +926,8 @@ namespace Cylerio
 							if(strResp[0]!='O')
 							{
 								MessageBox.Show("Cannot delete job from the server.Try again.");
+								dbReader.Close();
+								cnnConn.Close();
 								return;
 							}
 						}
@@ -911,6 +939,7 @@ namespace Cylerio
 					MessageBox.Show("Error in communicating with the server.Please make sure your connection is intact.");
 					if(!dbReader.IsClosed)
 						dbReader.Close();
+					cnnConn.Close();
 					return;
 				}
 				

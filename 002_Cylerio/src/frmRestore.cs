@@ -44,6 +44,12 @@ namespace Cylerio
 		/// which then replaces it with the message shown to the user.
 		/// </summary>
 		private string strOptions="";// needed to get the result of external process.
+		/// <summary>
+		/// The job and the backup date that the restore thread restores, taken from the form
+		/// before it starts.
+		/// </summary>
+		private string strJob="";
+		private string strDate="";
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.Label lblMessage;
 		private string strMessage="Restoration of your job is fast and simple. The backups available for restoration is given in the list. Select the specific backup you may want to restore. Now select the location to which your files will be saved/restored to. This location can be 'Original' or 'Custom', the former being the exact location from which the files were backed up and the latter, any folder in your hard drive. In the custom option you can also specify to maintain the directory structure in which case the files/folders are recreated in the exact folder hierarchy. You can also  opt for overwriting existing files or not.";
@@ -428,8 +434,8 @@ namespace Cylerio
 							strOptions+="1 ";
 						else
 							strOptions+="0 ";
-						//close the string for the directory name
-						strOptions+="\""+txtCustom.Text+"\"";
+						//close the string for the directory name; a trailing \ would escape the quote
+						strOptions+="\""+txtCustom.Text.TrimEnd('\\')+"\"";
 					}
 					frmProgress frmpr=new frmProgress();
 					frmpr.Show();
@@ -448,17 +454,21 @@ namespace Cylerio
 		
 					frmpr.Update();
 		
-					// Join waits for the restore to finish, so the bar is set to 100 and the
-					// helper threads are stopped only after the result message is ready.
-					Thread t=new Thread(new ThreadStart(restoreLocalCopy));
+					// The window goes on painting while it waits for the restore to finish, so the
+					// bar is set to 100 and the helper threads are stopped only after the result
+					// message is ready.
+					strJob=lblJob.Text;
+					strDate=lstDate.SelectedItems[0].ToString();
+					Thread t=new Thread(new ThreadStart(restoreWorker));
 					t.Start();
-					t.Join();
+					Utility.waitForThread(t);
 					frmpr.progressBar1.Value=100;
 					frmpr.Update();
 					
 					// Both helper threads loop until aborted here, and the progress form is
-					// disposed only after they stop.
+					// disposed only after the bar's thread has stopped.
 					tprog.m_thread.Abort();
+					Utility.waitForThread(tprog.m_thread);
 					trrx.m_thread.Abort();
 					frmpr.Dispose();
 					MessageBox.Show(strOptions);
@@ -474,6 +484,22 @@ namespace Cylerio
 	
 
 		/// <summary>
+		/// Runs restoreLocalCopy on the restore thread; a failure there is reported as the
+		/// click handler reports its own.
+		/// </summary>
+		private void restoreWorker()
+		{
+			try
+			{
+				restoreLocalCopy();
+			}
+			catch(Exception)
+			{
+				this.strOptions="Error in process. One possible could be non-availability of internet connection.";
+			}
+		}
+
+		/// <summary>
 		/// Runs the restore.exe concurrent process with necessary parameters.
 		/// The result of restore.exe is stored in the standard output and is read once 
 		/// finished.
@@ -486,7 +512,7 @@ namespace Cylerio
 
 			string Qry="Select njob_det_id,njob_id,vname,vsource,vsource_type,\r\n\t\t\t\t\t\t\t\tvdestination,vdest_type,vactual_copy,voverwrite,vinit_status \r\n\t\t\t\t\t\t\t\tfrom tbl_jobdetails where vname=?";
 			OleDbParameter[] parJob=new OleDbParameter[1];
-			parJob[0]=new OleDbParameter("@vname",lblJob.Text);
+			parJob[0]=new OleDbParameter("@vname",strJob);
 			OleDbDataReader dbrd=Utility.GetReader(ref con,Qry,parJob );
 
 			if(dbrd.Read())
@@ -545,20 +571,20 @@ namespace Cylerio
 					}
 
 					//remote copy
-					p.StartInfo.Arguments="\""+lblJob.Text.Trim().Replace("\"","\\\"")+@""" W R """+lstDate.SelectedItems[0].ToString()+"\""+strOptions;
+					p.StartInfo.Arguments="\""+strJob.Trim().Replace("\"","\\\"")+@""" W R """+strDate+"\""+strOptions;
 				}
 				else
 				{
 					dbrd.Close();		
 					//local restoration
-					p.StartInfo.Arguments="\""+lblJob.Text.Trim().Replace("\"","\\\"")+@""" L R """+lstDate.SelectedItems[0].ToString()+"\""+strOptions;
+					p.StartInfo.Arguments="\""+strJob.Trim().Replace("\"","\\\"")+@""" L R """+strDate+"\""+strOptions;
 					
 				}
 				p.Start();
-				// Output is read only after the process exits. Any output at all is reported as
-				// errors; no output means success.
-				p.WaitForExit();
+				// Output is read to its end while the process runs, so it never waits on a full
+				// pipe. Any output at all is reported as errors; no output means success.
 				this.strOptions=p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
 				if(strOptions.Length>0)
 					this.strOptions="Restoration process completed with the following errors.\n"+strOptions;
 				else

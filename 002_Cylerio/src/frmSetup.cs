@@ -365,7 +365,7 @@ namespace Cylerio
 							this.prgBar.Value=0;
 							this.pnProgress.Visible=true;
 							tThread.Start();
-							tThread.Join();
+							Utility.waitForThread(tThread);
 							
 							postRet=wclient.UploadValues(validateURL,"POST",nvcParams);
 							retData="";
@@ -494,7 +494,7 @@ namespace Cylerio
 		{
 			String sshLocalFile = Settings.SSHPath+@"\"+Settings.SSHFile;
 			String sshPath = Settings.SSHPath+@"\";
-			String inputURL=Settings.WebUrl+"upload.php?user="+HttpUtility.UrlEncode(txtUserName.Text)+"&p="+HttpUtility.UrlEncode(txtPassword.Text)+"&mn="+ HttpUtility.UrlEncode(Environment.MachineName);
+			String inputURL=Settings.WebUrl+"upload.php?user="+HttpUtility.UrlEncode(txtUserName.Text.Trim())+"&p="+HttpUtility.UrlEncode(txtPassword.Text.Trim())+"&mn="+ HttpUtility.UrlEncode(Environment.MachineName);
 			if(File.Exists(sshLocalFile))
 				File.Delete(sshLocalFile);
 					
@@ -600,12 +600,16 @@ namespace Cylerio
 
 			while(i<300)
 			{
-				this.Update();
 				Thread.Sleep(200);					
-				this.prgBar.Value=this.prgBar.Value+1;					
 				i++;
-				if(i % 25==0)
-					this.lblProgress.Text=strArray[i/25-1];
+				// The controls are changed on the window's own thread.
+				this.Invoke(new MethodInvoker(delegate
+				{
+					this.Update();
+					this.prgBar.Value=this.prgBar.Value+1;					
+					if(i % 25==0)
+						this.lblProgress.Text=strArray[i/25-1];
+				}));
 			}
 		}
 

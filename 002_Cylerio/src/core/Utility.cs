@@ -118,11 +118,12 @@ namespace Cylerio.core
 			} 
             catch(Exception ex){
 				// On failure the procedure name and every parameter value go into the exception
-				// text; parms must be non-null here or the loop throws instead.
+				// text; a null parms array adds no parameter lines.
 				string message = "SQL Error: SP:"+ spName+"\n";
-				foreach(OleDbParameter parm in parms)
+				if(parms != null)
 				{
-					message = message + "parm:" + parm.ParameterName + ">>value:"+ parm.Value+ "\n";
+					foreach(OleDbParameter parm in parms)
+						message = message + "parm:" + parm.ParameterName + ">>value:"+ parm.Value+ "\n";
 				}
 				throw new ApplicationException(message, ex);
             }
@@ -169,6 +170,16 @@ namespace Cylerio.core
 			}
 			else
 				return data;
+		}
+
+		/// <summary>
+		/// Waits for a worker thread to end while the window thread goes on painting and running
+		/// what the progress threads hand it through Invoke.
+		/// </summary>
+		public static void waitForThread(System.Threading.Thread thread)
+		{
+			while(!thread.Join(100))
+				Application.DoEvents();
 		}
 
 		public static bool checkInternetConnection()
