@@ -404,17 +404,16 @@ namespace Cylerio
 									p.StartInfo.RedirectStandardOutput = true;
 									p.StartInfo.FileName = strSSHPath+@"ssh-execute.bat";
 
-									p.StartInfo.Arguments="\"rm -rf ~/"+this.lblJob.Text.Trim()+"_single && rm -rf ~/"+
-										this.lblJob.Text.Trim()+"_multiple && echo \"\""+
+									p.StartInfo.Arguments="\"rm -rf ~/"+shellWord(this.lblJob.Text.Trim()+"_single")+" && rm -rf ~/"+
+										shellWord(this.lblJob.Text.Trim()+"_multiple")+" && echo \"\""+
 										"use "+core.Settings.MdbName+@"; "+
+										"Set @job="+sqlValue(this.lblJob.Text.Trim())+", @user="+sqlValue(frmMain.pubUserName)+"; "+
 										"Select (@var:=COALESCE(sum(wjd.isize),0))  from tbl_webjobs wj "+
-										"inner join tbl_web_job_details wjd on wj.nwj_id = wjd.iwj_id where wj.vjob_name='"+
-										this.lblJob.Text.Trim()+@"' AND vuser_name='"+frmMain.pubUserName+@"'; "+
+										"inner join tbl_web_job_details wjd on wj.nwj_id = wjd.iwj_id where wj.vjob_name=@job AND vuser_name=@user; "+
 										"Select (@id:= nwj_id) from tbl_webjobs where "+
-										" vjob_name='"+this.lblJob.Text.Trim()+@"' AND vuser_name='"+frmMain.pubUserName+@"'; "+
+										" vjob_name=@job AND vuser_name=@user; "+
 										"Delete from tbl_web_job_details where iwj_id = @id; Delete from tbl_webjobs where nwj_id=@id; "+
-										"Update tbl_user_mast set nactual_space = nactual_space - @var where vuser_name='"+
-										frmMain.pubUserName+"';\"\""+
+										"Update tbl_user_mast set nactual_space = nactual_space - @var where vuser_name=@user;\"\""+
 										" | mysql -u "+core.Settings.MdbUser+@" --password='"+core.Settings.MdbPass+@"'"+@"""";
 
 									p.Start();
@@ -468,6 +467,11 @@ namespace Cylerio
 								}
 								catch(Exception)
 								{
+									MessageBox.Show("The backed up data could not be deleted. Please make sure none of its files is in use and try again.");
+									conn.Close();
+									this.lblStatus.Text="";
+									this.Cursor=Cursors.Default;
+									return;
 								}
 							}
 						}
@@ -499,6 +503,11 @@ namespace Cylerio
 						}
 						catch(Exception)
 						{
+							MessageBox.Show("The scheduled task of this job could not be deleted. Please try again.");
+							conn.Close();
+							this.lblStatus.Text="";
+							this.Cursor=Cursors.Default;
+							return;
 						}
 					}
 
@@ -539,7 +548,7 @@ namespace Cylerio
 							up.m_thread.Start();
 							Thread thr=new Thread(new ThreadStart(backupDatabase));
 							thr.Start();
-							thr.Join();
+							core.Utility.waitForThread(thr);
 
 							this.lblStatus.Text="";
 							up.m_thread.Abort();
@@ -651,16 +660,15 @@ namespace Cylerio
 									p.StartInfo.RedirectStandardOutput = true;
 									p.StartInfo.FileName = strSSHPath+@"ssh-execute.bat";
 		
-									p.StartInfo.Arguments="\"rm -rf "+strCopyPath+" &&  echo \"\""+
+									p.StartInfo.Arguments="\"rm -rf "+shellWord(strCopyPath)+" &&  echo \"\""+
 										"use "+core.Settings.MdbName+@"; "+
+										"Set @job="+sqlValue(this.lblJob.Text.Trim())+", @user="+sqlValue(frmMain.pubUserName)+"; "+
 										"Select (@var:=COALESCE(wjd.isize,0)),(@id:=wjd.iwjd_id)  from tbl_webjobs wj "+
-										"inner join tbl_web_job_details wjd on wj.nwj_id = wjd.iwj_id where wj.vjob_name='"+
-										this.lblJob.Text.Trim()+@"' AND vuser_name='"+frmMain.pubUserName+@"' AND wjd.dldate='"+
+										"inner join tbl_web_job_details wjd on wj.nwj_id = wjd.iwj_id where wj.vjob_name=@job AND vuser_name=@user AND wjd.dldate='"+
 										dtCopy.Year+@"/"+dtCopy.Month+@"/"+dtCopy.Day+
 										" "+dtCopy.Hour+@":"+dtCopy.Minute+@":"+
 										dtCopy.Second+@"'; Delete from tbl_web_job_details where iwjd_id = @id; "+
-										"Update tbl_user_mast set nactual_space = nactual_space - @var where vuser_name='"+
-										frmMain.pubUserName+"';\"\""+
+										"Update tbl_user_mast set nactual_space = nactual_space - @var where vuser_name=@user;\"\""+
 										" | mysql -u "+core.Settings.MdbUser+@" --password='"+core.Settings.MdbPass+@"'"+@"""";
 
 									p.Start();
@@ -669,7 +677,7 @@ namespace Cylerio
 									bWeb=true;
 									if(strCopyType.Equals("O"))
 									{
-										p.StartInfo.Arguments="\"mkdir ~/"+this.lblJob.Text.Trim()+"_single\"";
+										p.StartInfo.Arguments="\"mkdir ~/"+shellWord(this.lblJob.Text.Trim()+"_single")+"\"";
 										p.Start();
 										p.WaitForExit();
 									}
@@ -704,6 +712,8 @@ namespace Cylerio
 									}
 									catch(Exception)
 									{
+										// Reported below; the copy's row stays.
+										throw;
 									}
 								}
 								if(!dtr1.IsClosed)
@@ -749,7 +759,7 @@ namespace Cylerio
 								up.m_thread.Start();
 								Thread thr=new Thread(new ThreadStart(backupDatabase));
 								thr.Start();
-								thr.Join();
+								core.Utility.waitForThread(thr);
 
 								this.lblStatus.Text="";
 								up.m_thread.Abort();
@@ -776,6 +786,25 @@ namespace Cylerio
 			}
 			if(conn.State== ConnectionState.Open)
 				conn.Close();
+		}
+
+		/// <summary>
+		/// A name as one word of the server's shell command: in single quotes, each quote of its
+		/// own written as '\''.
+		/// </summary>
+		private static string shellWord(string value)
+		{
+			return "'"+value.Replace("'","'\\''")+"'";
+		}
+
+		/// <summary>
+		/// A name as a value for the SQL that the server's shell hands to mysql, where nothing can
+		/// be bound: its UTF-8 bytes as a hex literal, which neither the shell nor mysql reads as
+		/// anything but data.
+		/// </summary>
+		private static string sqlValue(string value)
+		{
+			return "X'"+BitConverter.ToString(Encoding.UTF8.GetBytes(value)).Replace("-","")+"'";
 		}
 
 		/// <summary>
