@@ -59,6 +59,46 @@ public class LocalJobTests
 	}
 
 	[Fact]
+	public void BackupJobButtonBacksUpANameWithASpace()
+	{
+		BackedUp("sp job", 0);
+		frmMain main = new frmMain();
+		main.Show();
+		ProgramFolder.Get<ListView>(main, "lvwJobs").Items[0].Selected = true;
+		// As under a debugger on Windows: a control touched off its own thread throws.
+		Control.CheckForIllegalCrossThreadCalls = true;
+		try
+		{
+			ProgramFolder.Click(main, "btBackup_Click");
+		}
+		finally
+		{
+			Control.CheckForIllegalCrossThreadCalls = false;
+		}
+
+		Assert.Equal(new[] { "This job has been backed up!" }, ProgramFolder.Messages.ToArray());
+		Assert.Equal("a", File.ReadAllText(Directory.GetFiles(Path.Combine(dest, "sp job_multiple"), "a.txt", SearchOption.AllDirectories)[0]));
+		main.Close();
+	}
+
+	[Fact]
+	public void RestoreReadsAllTheWorkersErrors()
+	{
+		BackedUp("ejob", 1);
+		// A thousand more files whose backed up copies are gone: far more output than a pipe holds.
+		ProgramFolder.Sql("with recursive n(i) as (select 1 union all select i+1 from n where i<1000) " +
+			"insert into tbl_jobdetails(njob_id,vname,vsource,vsource_type,vdestination,vdest_type,voverwrite) select 1,'ejob','" + source + "/f'||i,'F','" + dest + "','L','N' from n;" +
+			"insert into tbl_jobprocess(vname,njob_det_id,vactual_copy,ddateofcopy) select vname,njob_det_id,vsource||'.gone',(select ddateofcopy from tbl_jobprocess limit 1) from tbl_jobdetails where njob_det_id>2");
+		File.WriteAllText(Path.Combine(source, "a.txt"), "changed");
+
+		ProgramFolder.Click(Restore("ejob"), "btRestore_Click");
+
+		Assert.StartsWith("Restoration process completed with the following errors.", ProgramFolder.Messages[0]);
+		Assert.Contains(source + "/f1000.gone", ProgramFolder.Messages[0]);
+		Assert.Equal("a", File.ReadAllText(Path.Combine(source, "a.txt")));
+	}
+
+	[Fact]
 	public void RestoreWithoutOverwriteKeepsTheFilesAndAddsNumberedCopies()
 	{
 		BackedUp("njob", 1);

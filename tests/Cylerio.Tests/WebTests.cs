@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -113,6 +114,57 @@ public class WebTests : IClassFixture<VendorSite>
 		Cylerio.core.Misce.createSetupFiles("demo_lx", Cylerio.core.Settings.WebServer);
 		ProgramFolder.Mono("Backup.exe", "wjob W B", site.Current);
 		Assert.Equal("wjob|NA|User not paid for the backup space.", ProgramFolder.Sql("select vjob_name,verror_code,verror_reason from tbl_error_log"));
+	}
+
+	[Fact]
+	public void WebBackupThatCannotTransferIsReportedAsFailedAndRecordsNoCopy()
+	{
+		ProgramFolder.Fresh();
+		// A paid account whose key pair the site holds; the rsync folder's tools do not run here.
+		WebClient web = new WebClient();
+		web.UploadValues(site.Current + "/stub/markpaid", new NameValueCollection { { "user", "paid" } });
+		foreach (string half in new[] { "p", "pb" })
+			web.UploadFile(site.Current + "/upload.php?user=paid&p=paid123&pr=" + half, ProgramFolder.File("Backup.sql"));
+		string source = ProgramFolder.TempFolder();
+		ProgramFolder.Sql("insert into tbl_user_details(nuser_id,vuser_name,vpassword,vlinux_login,vstatus) values(1,'paid','paid123','paid_lx','I');" +
+			"insert into tbl_jobs(vjob_name,ddate_created) values('wjob','12/1/2026 10:00:00');" +
+			"insert into tbl_jobdetails(njob_id,vname,vsource,vsource_type,vdest_type,voverwrite,vinit_status) values(1,'wjob','" + source + "','D','W','O','I'),(2,'njob','" + source + "','D','W','O','O')");
+		Cylerio.core.Misce.createSetupFiles("paid_lx", Cylerio.core.Settings.WebServer);
+		Environment.SetEnvironmentVariable("http_proxy", site.Current);
+		frmMain main = new frmMain();
+		main.Show();
+		ProgramFolder.Get<ListView>(main, "lvwJobs").Items[0].Selected = true;
+		ProgramFolder.Click(main, "btBackup_Click");
+		main.Close();
+		// A job new on the server fails before its transfers, where its folders would be made.
+		ProgramFolder.Mono("Backup.exe", "njob W B", site.Current);
+
+		Assert.Equal(new[] { "There has been some error in the backup process!" }, ProgramFolder.Messages.ToArray());
+		Assert.Equal("0", ProgramFolder.Sql("select count(*) from tbl_jobprocess"));
+		Assert.Contains("Backup Job njob failed on", File.ReadAllText(ProgramFolder.File("cylerio_log.txt")));
+	}
+
+	[Fact]
+	public void WebRestoreWithoutTheServerIsReportedAsAnError()
+	{
+		ProgramFolder.Fresh();
+		ProgramFolder.Sql("insert into tbl_user_details(nuser_id,vuser_name,vpassword,vlinux_login,vstatus) values(1,'demo','demo123','demo_lx','I');" +
+			"insert into tbl_jobdetails(njob_id,vname,vsource,vsource_type,vdest_type,voverwrite) values(1,'rjob','/home/u/docs','D','W','O');" +
+			"insert into tbl_jobprocess(vname,njob_det_id,vactual_copy,ddateofcopy) values('rjob',1,'web:/home/demo_lx/rjob_single/_1/','12/1/2026 10:00:00')");
+		Cylerio.core.Misce.createSetupFiles("demo_lx", Cylerio.core.Settings.WebServer);
+		// Nothing listens there.
+		WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+		frmRestore restore = new frmRestore("rjob");
+		ProgramFolder.Get<ListBox>(restore, "lstDate").SelectedIndex = 0;
+		ProgramFolder.Click(restore, "btRestore_Click");
+
+		Assert.Equal(new[] { "Error in process. One possible could be non-availability of internet connection." }, ProgramFolder.Messages.ToArray());
+	}
+
+	[Fact]
+	public void WorkerChecksTheConnectionWithTheWebSite()
+	{
+		Assert.True(Backup.core.Utility.checkInternetConnection());
 	}
 
 	[Fact]

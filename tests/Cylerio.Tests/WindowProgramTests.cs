@@ -57,6 +57,17 @@ public class WindowProgramTests
 	}
 
 	[Fact]
+	public void StoredProcedureErrorWithoutParametersKeepsTheDatabaseError()
+	{
+		ProgramFolder.Fresh();
+		object[] args = { Cylerio.core.Utility.OpenConnection(), null, "sp_missing", null };
+		Exception e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(Cylerio.core.Utility).GetMethod("ExecuteSP").Invoke(null, args));
+
+		Assert.IsType<ApplicationException>(e.InnerException);
+		Assert.Equal("SQL Error: SP:sp_missing\n", e.InnerException.Message);
+	}
+
+	[Fact]
 	public void AboutShowsTheVersion()
 	{
 		Assert.Equal("Version 1.1  Patch 0", ProgramFolder.Get<Label>(new about(), "lblVersion").Text);
