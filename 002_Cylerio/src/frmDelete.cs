@@ -548,7 +548,7 @@ namespace Cylerio
 							up.m_thread.Start();
 							Thread thr=new Thread(new ThreadStart(backupDatabase));
 							thr.Start();
-							core.Utility.waitForThread(thr);
+							core.Utility.waitForThread(thr,this);
 
 							this.lblStatus.Text="";
 							up.m_thread.Abort();
@@ -759,7 +759,7 @@ namespace Cylerio
 								up.m_thread.Start();
 								Thread thr=new Thread(new ThreadStart(backupDatabase));
 								thr.Start();
-								core.Utility.waitForThread(thr);
+								core.Utility.waitForThread(thr,this);
 
 								this.lblStatus.Text="";
 								up.m_thread.Abort();

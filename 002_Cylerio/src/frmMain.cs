@@ -745,11 +745,11 @@ namespace Cylerio
 						strBackupJob=lvwJobs.SelectedItems[0].Text;
 						Thread backupThread=new Thread(new ThreadStart(this.backupWorker));
 						backupThread.Start();
-						Utility.waitForThread(backupThread);
+						Utility.waitForThread(backupThread,this);
 					
 						fM.progressBar1.Value=1000;
 						progObj.m_thread.Abort();
-						Utility.waitForThread(progObj.m_thread);
+						Utility.waitForThread(progObj.m_thread,this);
 						mainThread.m_thread.Abort();
 						if(threadStatus.Equals("S"))
 							MessageBox.Show("This job has been backed up!");

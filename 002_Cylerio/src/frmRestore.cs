@@ -461,14 +461,14 @@ namespace Cylerio
 					strDate=lstDate.SelectedItems[0].ToString();
 					Thread t=new Thread(new ThreadStart(restoreWorker));
 					t.Start();
-					Utility.waitForThread(t);
+					Utility.waitForThread(t,this);
 					frmpr.progressBar1.Value=100;
 					frmpr.Update();
 					
 					// Both helper threads loop until aborted here, and the progress form is
 					// disposed only after the bar's thread has stopped.
 					tprog.m_thread.Abort();
-					Utility.waitForThread(tprog.m_thread);
+					Utility.waitForThread(tprog.m_thread,this);
 					trrx.m_thread.Abort();
 					frmpr.Dispose();
 					MessageBox.Show(strOptions);

@@ -365,7 +365,7 @@ namespace Cylerio
 							this.prgBar.Value=0;
 							this.pnProgress.Visible=true;
 							tThread.Start();
-							Utility.waitForThread(tThread);
+							Utility.waitForThread(tThread,this);
 							
 							postRet=wclient.UploadValues(validateURL,"POST",nvcParams);
 							retData="";

@@ -174,12 +174,14 @@ namespace Cylerio.core
 
 		/// <summary>
 		/// Waits for a worker thread to end while the window thread goes on painting and running
-		/// what the progress threads hand it through Invoke.
+		/// what the progress threads hand it through Invoke; the window takes no clicks meanwhile.
 		/// </summary>
-		public static void waitForThread(System.Threading.Thread thread)
+		public static void waitForThread(System.Threading.Thread thread, Control window)
 		{
+			window.Enabled=false;
 			while(!thread.Join(100))
 				Application.DoEvents();
+			window.Enabled=true;
 		}
 
 		public static bool checkInternetConnection()
