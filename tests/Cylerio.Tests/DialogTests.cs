@@ -32,11 +32,15 @@ public class DialogTests
 	}
 
 	[Fact]
-	public void DeleteCancelAndLocalBackupGiveBackTheMainWindow()
+	public void DeleteAndRestoreCancelAndLocalBackupGiveBackTheMainWindow()
 	{
 		frmMain main = ShownMain();
 		ProgramFolder.WhenShown("frmDelete", "btCancel_Click");
 		ProgramFolder.Click(main, "btDelete_Click");
+		Assert.True(main.Visible && main.Enabled);
+
+		ProgramFolder.WhenShown("frmRestore", "btCancel_Click");
+		ProgramFolder.Click(main, "btRestore_Click");
 		Assert.True(main.Visible && main.Enabled);
 
 		ProgramFolder.WhenShown("frmSetup", "button1_Click");
