@@ -18,7 +18,7 @@ namespace Backup
 		static void Main(string[] args)
 		{
 			
-			if(args[2].ToString().Equals("R"))
+			if(args[2].Equals("R"))
 			{
 				try
 				{
@@ -33,7 +33,7 @@ namespace Backup
 						strMDS=args[6];
 						strCustom=args[7];
 					}
-					if((args[1].ToString().Equals("W")))
+					if(args[1].Equals("W"))
 					{
 						if(Utility.checkForFiles())
 						{
@@ -62,12 +62,12 @@ namespace Backup
 				System.Console.WriteLine("Do not close this window!  Cylerio data backup in progress... ");
 				try
 				{
-					if((args[1].ToString().Equals("L")))
+					if(args[1].Equals("L"))
 					{
 						copyMain(args[0]);
 					}
 					else 
-						if((args[1].ToString().Equals("W")))
+						if(args[1].Equals("W"))
 					{
 						if(Utility.checkForFiles())
 						{
@@ -412,17 +412,17 @@ namespace Backup
 			Hashtable arrKeyVal=new Hashtable();
 			string strWebUrl=Settings.WebUrl;
 			WebClient client=new WebClient();
-			System.Collections.Specialized.NameValueCollection system=new System.Collections.Specialized.NameValueCollection();
+			System.Collections.Specialized.NameValueCollection postData=new System.Collections.Specialized.NameValueCollection();
 			bool flagNew=false;
-			string str1="";
-			string str2="";
+			string strMkdirCopy="";
+			string strJobFolder="";
 			string strLinuxLogin="";
 			string strUser="";
 			string strPassword="";
 			string strCopy="";
 			string strFlagNew="";
 			string strWebId="";
-			string buffer2="";
+			string strResp="";
 			OleDbConnection conn=Utility.OpenConnection();
 			string strQry="Select vlinux_login,vstatus,vuser_name,vpassword from tbl_user_details";
 			OleDbParameter[] arrParams=null;
@@ -452,17 +452,17 @@ namespace Backup
 			oR=Utility.GetReader(ref conn,strQry,arrParams);
 			if (oR.Read())
 			{
-				system.Add("user",strUser);
-				system.Add("p",strPassword);
-				system.Add("jobname",jobName);
-				system.Add("stat","S");
-				system.Add("size","0");
-				system.Add("wid","0");
-				byte[] buffer1=null;
+				postData.Add("user",strUser);
+				postData.Add("p",strPassword);
+				postData.Add("jobname",jobName);
+				postData.Add("stat","S");
+				postData.Add("size","0");
+				postData.Add("wid","0");
+				byte[] responseArray=null;
 
 				try
 				{
-					buffer1=client.UploadValues(strWebUrl + "weblog.php","POST",system);
+					responseArray=client.UploadValues(strWebUrl + "weblog.php","POST",postData);
 				}
 				catch(Exception)
 				{
@@ -473,24 +473,24 @@ namespace Backup
 					return;
 				}
 
-				buffer2=System.Text.Encoding.ASCII.GetString(buffer1);
-				if (buffer2=="" || buffer2[0]!='O')
+				strResp=System.Text.Encoding.ASCII.GetString(responseArray);
+				if (strResp=="" || strResp[0]!='O')
 				{
 					oR.Close();
-					if (buffer2.Equals("NP"))
+					if (strResp.Equals("NP"))
 						reportError(ref conn,jobName,"NA","User not paid for the backup space.");
-					else if (buffer2.Equals("NC"))
+					else if (strResp.Equals("NC"))
 						reportError(ref conn,jobName,"NA","User space not configured.");
-					else if (buffer2.Equals("NU"))
+					else if (strResp.Equals("NU"))
 						reportError(ref conn,jobName,"NA","User not present in the web server.");
-					else if (buffer2.Equals("NS"))
+					else if (strResp.Equals("NS"))
 						reportError(ref conn,jobName,"NA","No free space left for the user.");
 					else
 						reportError(ref conn,jobName,"NA","User cannot be validated against the server.Connection not available.");
 					conn.Close();
 					return;
 				}
-				strWebId=buffer2.Substring(2,buffer2.Length-2);
+				strWebId=strResp.Substring(2,strResp.Length-2);
 
 
 
@@ -498,14 +498,14 @@ namespace Backup
 				//If overwrite is not set then create new
 				if((oR.GetString(7)).Equals("N"))
 				{
-					str2=jobName + System.DateTime.Now.ToFileTime();
-					str1=" mkdir ~/" + jobName + "_multiple/" + str2;
-					str2=jobName + "_multiple/" + str2;
+					strJobFolder=jobName + System.DateTime.Now.ToFileTime();
+					strMkdirCopy=" mkdir ~/" + jobName + "_multiple/" + strJobFolder;
+					strJobFolder=jobName + "_multiple/" + strJobFolder;
 					strFlagNew="N";
 				}
 				else
 				{
-					str2=jobName + "_single";
+					strJobFolder=jobName + "_single";
 					strFlagNew="O";
 				}
 				//create folder for the first time
@@ -514,7 +514,7 @@ namespace Backup
 					strCopy="mkdir ~/" + jobName + "_single" + " && mkdir ~/" + jobName + "_multiple";
 					flagNew=true;
 				}
-				strCopy=strCopy + (strCopy.Length>0 && str1.Length>0?" && " + str1 : str1);
+				strCopy=strCopy + (strCopy.Length>0 && strMkdirCopy.Length>0?" && " + strMkdirCopy : strMkdirCopy);
 
 				//Check job type
 				//if job type is local then it is an error 
@@ -530,9 +530,9 @@ namespace Backup
 				//Perform the copy operation
 
 				//take directory where the process is to be executed
-				string strTemp=Settings.SSHPath + "\\";
+				string strSSHPath=Settings.SSHPath + "\\";
 				//take the server where the copy is to be done.
-				string strServer=Settings.WebServer + ":/home/" + strLinuxLogin + "/" + str2;
+				string strServer=Settings.WebServer + ":/home/" + strLinuxLogin + "/" + strJobFolder;
 				//Studying the jobs of type file and folder here
 				Process p=new Process();
 				p.EnableRaisingEvents=false;
@@ -546,13 +546,13 @@ namespace Backup
 				//because there can be multiple versions of copies.
 				if(strCopy.Length>0)
 				{
-					p.StartInfo.FileName = strTemp + "ssh-create.bat";
+					p.StartInfo.FileName = strSSHPath + "ssh-create.bat";
 					p.StartInfo.Arguments ="\"" + strCopy + "\"";
 					p.Start() ;
 					p.WaitForExit();
 
 				}
-				p.StartInfo.FileName=strTemp + "rsetup.bat";
+				p.StartInfo.FileName=strSSHPath + "rsetup.bat";
 
 				string logFileName="";
 				// set up a string to hold the error log name
@@ -631,34 +631,34 @@ namespace Backup
 					logFile(jobName,"S","U","SUCCESS","N","N",DateTime.Now.ToString(),"B");
 					p.StartInfo.UseShellExecute=false;
 					p.StartInfo.RedirectStandardOutput=true;
-					p.StartInfo.FileName=strTemp + "ssh-execute.bat";
-					p.StartInfo.Arguments ="\"du -sb ~/" + str2 + "\"";
+					p.StartInfo.FileName=strSSHPath + "ssh-execute.bat";
+					p.StartInfo.Arguments ="\"du -sb ~/" + strJobFolder + "\"";
 					p.Start() ;
 					p.WaitForExit();
 					string bytes=p.StandardOutput.ReadLine();
 					// Without du's size line the job's size is reported as 0.
 					if(bytes==null || bytes.Trim().IndexOf('\t',0)<0)
-						bytes="0\t~/" + str2;
+						bytes="0\t~/" + strJobFolder;
 
 					// collect the size of the job and report to the web database
-					system.Set("wid",strWebId);
-					system.Set("stat","C");
-					system.Set("size"," " + bytes.Substring(0,bytes.Trim().IndexOf('\t',0)));
-					system.Add("path","~/" + str2);
-					system.Add("key_date",tempDate.Year + "/" + tempDate.Month + "/" + tempDate.Day + " " + tempDate.Hour + ":" + tempDate.Minute + ":" + tempDate.Second);
-					system.Add("ctype",strFlagNew);
+					postData.Set("wid",strWebId);
+					postData.Set("stat","C");
+					postData.Set("size"," " + bytes.Substring(0,bytes.Trim().IndexOf('\t',0)));
+					postData.Add("path","~/" + strJobFolder);
+					postData.Add("key_date",tempDate.Year + "/" + tempDate.Month + "/" + tempDate.Day + " " + tempDate.Hour + ":" + tempDate.Minute + ":" + tempDate.Second);
+					postData.Add("ctype",strFlagNew);
 					try
 					{
-						buffer1=client.UploadValues(strWebUrl + "weblog.php","POST",system);
+						responseArray=client.UploadValues(strWebUrl + "weblog.php","POST",postData);
 					}
 					catch(Exception)
 					{
 						//No answer: reported below as an incomplete web updation
-						buffer1=new byte[0];
+						responseArray=new byte[0];
 					}
 
-					buffer2 = System.Text.Encoding.ASCII.GetString (buffer1);
-					if(buffer2=="" || buffer2[0]!='O')
+					strResp = System.Text.Encoding.ASCII.GetString (responseArray);
+					if(strResp=="" || strResp[0]!='O')
 					{
 						reportError(ref conn,jobName,"WI","Web based updation incomplete.");
 					}
@@ -742,7 +742,7 @@ namespace Backup
 					//Copy the database
 					p.StartInfo.UseShellExecute=true;
 					p.StartInfo.RedirectStandardOutput=false;
-					p.StartInfo.FileName=strTemp + "rsetup.bat";
+					p.StartInfo.FileName=strSSHPath + "rsetup.bat";
                     p.StartInfo.Arguments ="/\"cygdrive\"/" + getSourceTransNew(Settings.Database) + " " + Settings.WebServer + ":/home/" + strLinuxLogin + "/data/Backup.mdb";
 					p.Start() ;
 					p.WaitForExit();
@@ -797,45 +797,45 @@ namespace Backup
 		{
 			try
 			{
-				string action2="";
+				string strLine="";
 				switch(action)
 				{
 					case "B":
-						action2="Backup Job ";
+						strLine="Backup Job ";
 						break;
 					case "R":
-						action2="Restore Job ";
+						strLine="Restore Job ";
 						break;
 					case "D":
-						action2="Delete Job ";
+						strLine="Delete Job ";
 						break;
 					default:
-						action2="Job ";
+						strLine="Job ";
 						break;
 				}
-				action2=action2+jobName;
+				strLine=strLine+jobName;
 				switch(strStatus)
 				{
 					case "I":
-						action2=action2 + " started on ";
+						strLine=strLine + " started on ";
 						break;
 					case "S":
-						action2=action2 + " completed successfully on ";
+						strLine=strLine + " completed successfully on ";
 						break;
 					case "F":
-						action2=action2 + " failed on ";
+						strLine=strLine + " failed on ";
 						break;
 					case "C":
-						action2=action2 + " could not be processed due to missing configuration files on ";
+						strLine=strLine + " could not be processed due to missing configuration files on ";
 						break;
 					default:
-						action2=action2 + " ended on ";
+						strLine=strLine + " ended on ";
 						break;
 				}
-				action2=action2 + date;
+				strLine=strLine + date;
 				FileStream fileStr=new FileStream(Settings.LogFile,System.IO.FileMode.Append,System.IO.FileAccess.Write);
 				StreamWriter file=new StreamWriter(fileStr);
-				file.WriteLine(action2);
+				file.WriteLine(strLine);
 				file.Close();
 				fileStr.Close();
 			}
@@ -931,7 +931,7 @@ namespace Backup
 			bool flagNew=false;
 
 			//take directory where the process is to be executed
-			string strTemp=Settings.SSHPath + "\\";
+			string strSSHPath=Settings.SSHPath + "\\";
 			//Studying the jobs of type file and folder here
 			Process p=new Process();
 			p.EnableRaisingEvents=false;
@@ -939,7 +939,7 @@ namespace Backup
 			p.StartInfo.UseShellExecute=true;
 			// Make the process window to be hidden
 			p.StartInfo.WindowStyle =ProcessWindowStyle.Hidden;
-			p.StartInfo.FileName=strTemp + "rsync-restore.bat";
+			p.StartInfo.FileName=strSSHPath + "rsync-restore.bat";
 
 			OleDbConnection conn=Utility.OpenConnection();
 			OleDbParameter[] arrParams=null;
@@ -1137,7 +1137,7 @@ namespace Backup
 				else
 				{
 					strCustom=strCustom + @"\BackupSol_bk";
-					int tempoTime=0;
+					int nFolder=0;
 					flagNew=true;
 					try
 					{
@@ -1160,11 +1160,11 @@ namespace Backup
 								dirTest=null;
 								while(flagNew)
 								{
-									dirTest=new DirectoryInfo(strCustom + ++tempoTime);
+									dirTest=new DirectoryInfo(strCustom + ++nFolder);
 									if(!dirTest.Exists)
 									{
 										dirTest.Create();
-										strCustom=strCustom + tempoTime;
+										strCustom=strCustom + nFolder;
 										flagNew=false;
 									}
 									dirTest=null;
@@ -1553,7 +1553,7 @@ namespace Backup
 				else
 				{
 					strCustom=strCustom + @"\BackupSol_bk";
-					int tempoTime=0;
+					int nFolder=0;
 					flagNew=true;
 					try
 					{
@@ -1576,11 +1576,11 @@ namespace Backup
 								dirTest=null;
 								while(flagNew)
 								{
-									dirTest=new DirectoryInfo(strCustom + ++tempoTime);
+									dirTest=new DirectoryInfo(strCustom + ++nFolder);
 									if(!dirTest.Exists)
 									{
 										dirTest.Create();
-										strCustom=strCustom + tempoTime;
+										strCustom=strCustom + nFolder;
 										flagNew=false;
 									}
 									dirTest=null;
