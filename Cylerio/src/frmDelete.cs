@@ -366,9 +366,9 @@ namespace Cylerio
 
 									try
 									{
-										byte[] nagaOut = webClient.UploadValues(core.Settings.WebUrl+"testConnection.php", "POST", nameValueCollection);
+										byte[] responseArray = webClient.UploadValues(core.Settings.WebUrl+"testConnection.php", "POST", nameValueCollection);
 
-										if(!System.Text.Encoding.ASCII.GetString(nagaOut).Trim().Equals("test"))
+										if(!System.Text.Encoding.ASCII.GetString(responseArray).Trim().Equals("test"))
 										{
 											MessageBox.Show("Connection to the server could not be established.");
 											dtr1.Close();
@@ -618,9 +618,9 @@ namespace Cylerio
 									nameValueCollection.Add("user",frmMain.pubUserName);
 									try
 									{
-										byte[] nagaOut = webClient.UploadValues(core.Settings.WebUrl+"testConnection.php", "POST", nameValueCollection);
+										byte[] responseArray = webClient.UploadValues(core.Settings.WebUrl+"testConnection.php", "POST", nameValueCollection);
 
-										if(!System.Text.Encoding.ASCII.GetString(nagaOut).Trim().Equals("test"))
+										if(!System.Text.Encoding.ASCII.GetString(responseArray).Trim().Equals("test"))
 										{
 											MessageBox.Show("Connection to the server could not be established.");
 											dtr1.Close();

@@ -448,8 +448,8 @@ namespace Cylerio
 					/// create a thread to check if  download started,
 					/// if started update progress
 					/// else strOption will report delay
-					clsRestoreUpdate trrx=new clsRestoreUpdate(this);
-					trrx.m_thread.Start();
+					clsRestoreUpdate restoreUpdate=new clsRestoreUpdate(this);
+					restoreUpdate.m_thread.Start();
 		
 		
 					frmpr.Update();
@@ -469,7 +469,7 @@ namespace Cylerio
 					// disposed only after the bar's thread has stopped.
 					tprog.m_thread.Abort();
 					Utility.waitForThread(tprog.m_thread,this);
-					trrx.m_thread.Abort();
+					restoreUpdate.m_thread.Abort();
 					frmpr.Dispose();
 					MessageBox.Show(strOptions);
 				}
@@ -507,7 +507,6 @@ namespace Cylerio
 		private void restoreLocalCopy()
 		{
 			string URL=Settings.WebUrl+"isuserpaid.php";
-			string jobpath=Settings.SSHPath+@"\";
 			OleDbConnection con=Utility.OpenConnection();
 
 			string Qry="Select njob_det_id,njob_id,vname,vsource,vsource_type,\r\n\t\t\t\t\t\t\t\tvdestination,vdest_type,vactual_copy,voverwrite,vinit_status \r\n\t\t\t\t\t\t\t\tfrom tbl_jobdetails where vname=?";
