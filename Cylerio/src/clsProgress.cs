@@ -44,7 +44,7 @@ namespace Cylerio
 			{
 				frp.Invoke(new MethodInvoker(delegate
 				{
-					frp.progressBar1.Value = 1000;
+					frp.progressBar1.Value = frp.progressBar1.Maximum;
 					frp.Update();
 				}));
 			}

@@ -747,7 +747,7 @@ namespace Cylerio
 						backupThread.Start();
 						Utility.waitForThread(backupThread,this);
 					
-						fM.progressBar1.Value=1000;
+						fM.progressBar1.Value=fM.progressBar1.Maximum;
 						progObj.m_thread.Abort();
 						Utility.waitForThread(progObj.m_thread,this);
 						mainThread.m_thread.Abort();
@@ -786,7 +786,6 @@ namespace Cylerio
 
 		private void backupLocal()
 		{	
-			string strLog=Settings.SSHPath+"\\";
 			OleDbConnection conn=Utility.OpenConnection();
 			OleDbParameter[] prPram=new OleDbParameter[1];
 			prPram[0]=new OleDbParameter("@vname",strBackupJob);
@@ -1005,13 +1004,13 @@ namespace Cylerio
 
 		private void lvwJobs_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if(e.KeyValue==13 || (e.Control && e.KeyValue==86))
+			if(e.KeyCode==Keys.Enter || (e.Control && e.KeyCode==Keys.V))
 				btView_Click(new object(),new EventArgs());
-			else if(e.Control && e.KeyValue==82)
+			else if(e.Control && e.KeyCode==Keys.R)
 				btRestore_Click(new object(),new EventArgs());
-			else if(e.Control && e.KeyValue==66)
+			else if(e.Control && e.KeyCode==Keys.B)
 				btBackup_Click(new object(),new EventArgs());
-			else if(e.Control && e.KeyValue==68)
+			else if(e.Control && e.KeyCode==Keys.D)
 				btDelete_Click(new object(),new EventArgs());
 		}
 		#endregion
