@@ -26,7 +26,7 @@ namespace Cylerio
 					Thread.Sleep(500);
 				}
 			}
-			catch (Exception msg)
+			catch (Exception)
 			{
 			}
 		}

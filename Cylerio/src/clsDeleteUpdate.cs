@@ -27,7 +27,7 @@ namespace Cylerio
 					Thread.Sleep(500);
 				}
 			}
-			catch (Exception msg)
+			catch (Exception)
 			{
 			}
 		}

@@ -37,7 +37,7 @@ namespace Cylerio
 					Thread.Sleep(1000);
 				}
 			}
-			catch (Exception msg)
+			catch (Exception)
 			{
 			}
 			finally
