@@ -704,17 +704,10 @@ namespace Cylerio
 										strCopyPath=strCopyPath.Substring(0,strCopyPath.LastIndexOf(@"\",strCopyPath.Length-2));
 									else
 										strCopyPath=strCopyPath.Substring(0,strCopyPath.LastIndexOf(@"\",strCopyPath.Length-1));
-									try
-									{
-										DirectoryInfo dirCopy=new DirectoryInfo(strCopyPath);
-										if(dirCopy.Exists)
-											dirCopy.Delete(true);
-									}
-									catch(Exception)
-									{
-										// Reported below; the copy's row stays.
-										throw;
-									}
+									// A failure is reported below, and the copy's row stays.
+									DirectoryInfo dirCopy=new DirectoryInfo(strCopyPath);
+									if(dirCopy.Exists)
+										dirCopy.Delete(true);
 								}
 								if(!dtr1.IsClosed)
 									dtr1.Close();
