@@ -11,8 +11,8 @@ namespace Backup.core
 	{
 		#region declarations
 		/// <summary>
-		/// Every path is built from the assembly's Location, so it
-		/// points next to the executable rather than the working directory.
+		/// Every path is built from the assembly's Location, so it points next to the executable
+		/// rather than the working directory.
 		/// </summary>
 		private static string strDatabase=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location)+"\\data\\Backup.mdb";
 		private static string strSSHPath=Path.GetDirectoryName (Assembly.GetExecutingAssembly().Location)+"\\rsync";
